@@ -459,6 +459,10 @@ namespace ERCharacter
 
 			m_Animator = GetComponent<Animator>();
 			
+			CharacterStatSetup();
+			FrameDataSetup();
+			AttackDataSetup();
+			
 			m_GSHealthFont.font = (Font) Resources.Load( "Fonts/pricedown bl" );
 				
 			m_InputStyle = ePlayerInputStyle.ePSStandard;
@@ -496,6 +500,10 @@ namespace ERCharacter
 		private void Update()
 		{
 			m_fCurrentFrame = Time.frameCount;
+
+			// The 7 key hands the fighter to the AI, whose idle mode sees the same press and picks
+			// a target at once.
+			if( Input.GetKeyDown( KeyCode.Alpha7 ) == true ) { m_InputStyle = ePlayerInputStyle.ePSAI; }
 
 			// Any other input style skips both input and state handling, which freezes the state
 			// machine.
@@ -1280,8 +1288,8 @@ namespace ERCharacter
 				    {
 				        m_gOHeldItem.transform.position = 
 							new Vector3( 
-							m_gOHeldItem.transform.position.x + m_v2StandingItemTossLocalOffset.x, 
-							m_gOHeldItem.transform.position.y + m_v2StandingItemTossLocalOffset.y, 
+							m_gOHeldItem.transform.position.x + m_v2MovingThrowItemLocalOffset.x, 
+							m_gOHeldItem.transform.position.y + m_v2MovingThrowItemLocalOffset.y, 
 							m_gOHeldItem.transform.position.z );
 
 						m_gOHeldItem.rigidbody2D.AddForce( 
@@ -1310,8 +1318,8 @@ namespace ERCharacter
 				    {
 				        m_gOHeldItem.transform.position = 
 							new Vector3( 
-							m_gOHeldItem.transform.position.x - m_v2StandingItemTossLocalOffset.x, 
-							m_gOHeldItem.transform.position.y + m_v2StandingItemTossLocalOffset.y, 
+							m_gOHeldItem.transform.position.x - m_v2MovingThrowItemLocalOffset.x, 
+							m_gOHeldItem.transform.position.y + m_v2MovingThrowItemLocalOffset.y, 
 							m_gOHeldItem.transform.position.z );
 
 						m_gOHeldItem.rigidbody2D.AddForce( 
@@ -2081,7 +2089,7 @@ namespace ERCharacter
 			{
 				CheckDirectionFacing();
 				
-				if( m_fCurrentFrame >= ( m_fPrevStateFrame + m_fFrameCountJumpPrep ) ) 
+				if( m_fCurrentFrame >= ( m_fPrevStateFrame + m_fFrameCountMidAirJumpPrep ) ) 
 				{
 					m_bLaunchJump = true;
 					m_iNumRemainingMidAirJumps --;
