@@ -121,12 +121,12 @@ namespace UnityEngine
 			GUI.drawn.Clear();
 		}
 
-		internal static IEnumerable<T> All<T>() { return s_Objects.SelectMany( g => g.m_Components.OfType<T>() ).ToList(); }
+		internal static List<T> All<T>() { return s_Objects.SelectMany( g => g.m_Components.OfType<T>() ).ToList(); }
 
 		public static void RunFrame()
 		{
 			Time.frameCount++;
-			List<MonoBehaviour> behaviours = All<MonoBehaviour>().ToList();
+			List<MonoBehaviour> behaviours = All<MonoBehaviour>();
 			foreach( MonoBehaviour behaviour in behaviours.Where( b => !b.m_bStarted ) )
 			{
 				behaviour.m_bStarted = true;

@@ -6,6 +6,14 @@ using ERCharacter;
 
 namespace Tests
 {
+	/// <summary>A fresh match for each test, with its two fighters.</summary>
+	public abstract class MatchTest
+	{
+		protected readonly Start.Match m_Match = new Start.Match();
+		protected CharacterBase P1 { get { return m_Match.m_Fighters[0]; } }
+		protected CharacterBase P2 { get { return m_Match.m_Fighters[1]; } }
+	}
+
 	/// <summary>Reads a fighter's HUD from the draws its OnGUI recorded on the last frame.</summary>
 	public static class Hud
 	{

@@ -1,17 +1,12 @@
 using UnityEngine;
 using Xunit;
 using ERCharacter;
-using Start;
 
 namespace Tests
 {
 	/// <summary>One test a job, run through the start program's match.</summary>
-	public class JobTests
+	public class JobTests : MatchTest
 	{
-		private readonly Match m_Match = new Match();
-		private CharacterBase P1 { get { return m_Match.m_Fighters[0]; } }
-		private CharacterBase P2 { get { return m_Match.m_Fighters[1]; } }
-
 		[Fact]
 		public void StartLoadsTheFontAndIdlesOnTheGround()
 		{

@@ -1,17 +1,12 @@
 using UnityEngine;
 using Xunit;
 using ERCharacter;
-using Start;
 
 namespace Tests
 {
 	/// <summary>The rules the jobs rest on: damage, guard, ailments, dizziness, targets and items.</summary>
-	public class RuleTests
+	public class RuleTests : MatchTest
 	{
-		private readonly Match m_Match = new Match();
-		private CharacterBase P1 { get { return m_Match.m_Fighters[0]; } }
-		private CharacterBase P2 { get { return m_Match.m_Fighters[1]; } }
-
 		[Fact]
 		public void DamageScalesWithPowerAndSpreadAndIsCappedAt999Point9()
 		{
