@@ -1745,20 +1745,22 @@ namespace ERCharacter
 					if( a_CollidedTarget.transform.GetInstanceID() != transform.GetInstanceID()
 							&& m_lstInjuredIDs.IndexOf( a_CollidedTarget.transform.GetInstanceID() ) == -1 )
 					{
+						CharacterBase cTarget = a_CollidedTarget.GetComponent<CharacterBase>();
+						bool bApplied;
 						if( a_bElemental == true )
 						{
-							NotifyHitContact( 
-								a_CollidedTarget.GetComponent<CharacterBase>().AttemptInflictInjuryToMe(
+							bApplied = cTarget.AttemptInflictInjuryToMe(
 								transform.position, m_sDamageData, m_fElementAtkPower * getElementalAttackAilmentMultiplier(), 
-								a_bElemental ) );
+								a_bElemental );
 						}
 						else
 						{
-							NotifyHitContact( 
-								a_CollidedTarget.GetComponent<CharacterBase>().AttemptInflictInjuryToMe(
+							bApplied = cTarget.AttemptInflictInjuryToMe(
 								transform.position, m_sDamageData, m_fAttackPower * getPhysicalAttackAilmentMultiplier(), 
-								a_bElemental ) );
+								a_bElemental );
 						}
+						// A blocked hit leaves the target in guard; a fainted target takes no hit.
+						if( bApplied == true ) { NotifyHitContact( cTarget.m_PlayState == eCharacterState.ePSGuard ); }
 						
 						// Recording the ID stops later active frames from hitting the same target
 						// again.
@@ -1889,6 +1891,10 @@ namespace ERCharacter
 						{
 							SetPlayerState( eCharacterState.ePSIdle );
 						}
+						else
+						{
+							SetPlayerState( eCharacterState.ePSWalk );
+						}
 						ReadGroundedInput();
 					}
 				}
@@ -1906,6 +1912,10 @@ namespace ERCharacter
 						if( CheckDirectionFacing() == false ) 
 						{
 							SetPlayerState( eCharacterState.ePSIdle );
+						}
+						else
+						{
+							SetPlayerState( eCharacterState.ePSWalk );
 						}
 						ReadGroundedInput();
 					}

@@ -67,6 +67,9 @@ namespace Tests
 			Assert.Equal( eCharacterState.ePSGuard, P2.m_PlayState );
 			Assert.InRange( P2.m_fHealth, 0.2f, 0.3f );
 			Assert.InRange( fGauge - Hud.Gauge( P2 ), 7.8f, 7.9f );
+			// Letting go of guard with the stick held sideways walks.
+			m_Match.Run( "20 P2 Horizontal=1" );
+			Assert.Equal( eCharacterState.ePSWalk, P2.m_PlayState );
 		}
 
 		[Fact]
@@ -83,10 +86,19 @@ namespace Tests
 		{
 			P2.transform.position = new Vector3( -1.3f, 0.5f, 0f );
 			m_Match.Run( "10" );
+			ProjectileBase.sDamage dizzying = Hud.Hit( 0f );
+			dizzying.f_sDDizzyPower = 200f;
+			P1.AttemptInflictInjuryToMe( P2.transform.position, dizzying, 100f, false );
+			m_Match.Run( "1" );
 			m_Match.Run( "1 P1 Attack" );
 			Assert.Equal( eCharacterState.ePSStandAttack, P1.m_PlayState );
 			m_Match.Run( "20" );
 			Assert.InRange( P2.m_fHealth, 4.84f, 5.16f );
+			// A clean hit clears the attacker's own dizzy points, so 100 more do not make it dizzy.
+			dizzying.f_sDDizzyPower = 100f;
+			P1.AttemptInflictInjuryToMe( P2.transform.position, dizzying, 100f, false );
+			m_Match.Run( "1" );
+			Assert.Null( Hud.Ailment( P1 ) );
 		}
 
 		[Fact]
