@@ -463,7 +463,7 @@ namespace ERCharacter
 			FrameDataSetup();
 			AttackDataSetup();
 			
-			m_GSHealthFont.font = (Font) Resources.Load( "Fonts/pricedown bl" );
+			m_GSHealthFont.font = (Font) Resources.Load( c_szGUIFontLoadPath );
 				
 			m_InputStyle = ePlayerInputStyle.ePSStandard;
 
@@ -949,7 +949,7 @@ namespace ERCharacter
 		/// </summary>
 		public void OnGUI()
 		{
-			GUI.depth = 3;
+			GUI.depth = c_iGUIDepth;
 			
             if (m_AilmentStatus != ProjectileBase.eAilment.eAilNA)
             {
