@@ -1009,11 +1009,9 @@ namespace ERCharacter
 			// A fainted fighter shows K.O. at the largest size instead of the percentage.
 			if( m_PlayState == eCharacterState.ePSFaint )
 			{
-				string pHP = string.Format("K.O.");
-				
 				m_GSHealthFont.fontSize = c_iGUIFontMaxSizeCap;
 				GUI.color = Color.black;
-				GUI.Label( new Rect( Screen.width / 6f * m_iInputID + 24, Screen.height / 32f - 8f, 64f, 64f ), pHP, m_GSHealthFont );
+				GUI.Label( new Rect( Screen.width / 6f * m_iInputID + 24, Screen.height / 32f - 8f, 64f, 64f ), "K.O.", m_GSHealthFont );
 
 				return;
 			}
@@ -1587,7 +1585,7 @@ namespace ERCharacter
 			
 			if( rhLandedSurface == true )
 			{
-				switch( rhLandedSurface.transform.tag.ToString() )
+				switch( rhLandedSurface.transform.tag )
 				{
 					case "Landscape":
 						rhLandedSurface.transform.GetComponent<Landscape>().PlayStepSFX();
@@ -1603,7 +1601,7 @@ namespace ERCharacter
                         m_fPrevFootSFXFrame = m_fCurrentFrame;
 						break;
 					default:
-						Debug.Log( "Unexpected landing with " + rhLandedSurface.transform.name.ToString() + "   Tag: " + rhLandedSurface.transform.tag.ToString() );
+						Debug.Log( "Unexpected landing with " + rhLandedSurface.transform.name + "   Tag: " + rhLandedSurface.transform.tag );
 						break;
 				}
 			}
@@ -1739,7 +1737,7 @@ namespace ERCharacter
 		/// </summary>
 		protected void AttackContactWithCollider( Collider2D a_CollidedTarget, bool a_bElemental )
 		{
-			switch( a_CollidedTarget.gameObject.tag.ToString() )
+			switch( a_CollidedTarget.gameObject.tag )
 			{
 				case "Character":
 					if( a_CollidedTarget.transform.GetInstanceID() != transform.GetInstanceID()
@@ -1778,7 +1776,7 @@ namespace ERCharacter
 				default:
 					Debug.Log( "CharacterBase - AttackContactWithCollider: Unknown type of collision.  Look into this."
 							  + "  Layer is " + a_CollidedTarget.gameObject.layer.ToString() + ".  Name is " 
-							  + a_CollidedTarget.gameObject.name.ToString() );
+							  + a_CollidedTarget.gameObject.name );
 					break;
 			}	
 
@@ -2167,11 +2165,9 @@ namespace ERCharacter
 						// The hitbox is an axis-aligned rectangle centred on m_THitBoxDetection:
 						// 0.5625 by 0.1875 spans ±0.28125 by ±0.09375. It is checked on every
 						// active frame, so a target that walks in late is still hit, once.
-						Vector3 v3Temp = m_THitBoxDetection.position;
-						
 						Collider2D[] colTargets = 
 							Physics2D.OverlapAreaAll( 
-									new Vector2( v3Temp.x - m_sDamageData.f_sDHitBoxWidth/2f,
+									new Vector2( m_THitBoxDetection.position.x - m_sDamageData.f_sDHitBoxWidth/2f,
 											m_THitBoxDetection.position.y - m_sDamageData.f_sDHitBoxHeight/2f ), 
 									new Vector2( m_THitBoxDetection.position.x + m_sDamageData.f_sDHitBoxWidth/2f, 
 											m_THitBoxDetection.position.y + m_sDamageData.f_sDHitBoxHeight/2f ), 
@@ -2237,10 +2233,9 @@ namespace ERCharacter
 							m_bAttackEnabled = true;
 						}
 
-						Vector3 v3Temp = m_THitBoxDetection.position;
 						Collider2D[] colTargets = 
 							Physics2D.OverlapAreaAll( 
-								new Vector2( v3Temp.x - m_sDamageData.f_sDHitBoxWidth/2f,
+								new Vector2( m_THitBoxDetection.position.x - m_sDamageData.f_sDHitBoxWidth/2f,
 									m_THitBoxDetection.position.y - m_sDamageData.f_sDHitBoxHeight/2f ), 
 								new Vector2( m_THitBoxDetection.position.x + m_sDamageData.f_sDHitBoxWidth/2f, 
 									m_THitBoxDetection.position.y + m_sDamageData.f_sDHitBoxHeight/2f ), 
@@ -2306,10 +2301,9 @@ namespace ERCharacter
 							m_bAttackEnabled = true;
 						}
 
-						Vector3 v3Temp = m_THitBoxDetection.position;
 						Collider2D[] colTargets = 
 							Physics2D.OverlapAreaAll( 
-									new Vector2( v3Temp.x - m_sDamageData.f_sDHitBoxWidth/2f,
+									new Vector2( m_THitBoxDetection.position.x - m_sDamageData.f_sDHitBoxWidth/2f,
 										m_THitBoxDetection.position.y - m_sDamageData.f_sDHitBoxHeight/2f ), 
 									new Vector2( m_THitBoxDetection.position.x + m_sDamageData.f_sDHitBoxWidth/2f, 
 										m_THitBoxDetection.position.y + m_sDamageData.f_sDHitBoxHeight/2f ), 
@@ -2376,10 +2370,9 @@ namespace ERCharacter
 							m_bAttackEnabled = true;
 						}
 						
-						Vector3 v3Temp = m_THitBoxDetection.position;
 						Collider2D[] colTargets = 
 							Physics2D.OverlapAreaAll( 
-										new Vector2( v3Temp.x - m_sDamageData.f_sDHitBoxWidth/2f,
+										new Vector2( m_THitBoxDetection.position.x - m_sDamageData.f_sDHitBoxWidth/2f,
 											m_THitBoxDetection.position.y - m_sDamageData.f_sDHitBoxHeight/2f ), 
 										new Vector2( m_THitBoxDetection.position.x + m_sDamageData.f_sDHitBoxWidth/2f, 
 											m_THitBoxDetection.position.y + m_sDamageData.f_sDHitBoxHeight/2f ), 
@@ -2444,10 +2437,9 @@ namespace ERCharacter
 							m_bAttackEnabled = true;
 						}
 
-						Vector3 v3Temp = m_THitBoxDetection.position;
 						Collider2D[] colTargets = 
 							Physics2D.OverlapAreaAll( 
-									new Vector2( v3Temp.x - m_sDamageData.f_sDHitBoxWidth/2f,
+									new Vector2( m_THitBoxDetection.position.x - m_sDamageData.f_sDHitBoxWidth/2f,
 										m_THitBoxDetection.position.y - m_sDamageData.f_sDHitBoxHeight/2f ), 
 									new Vector2( m_THitBoxDetection.position.x + m_sDamageData.f_sDHitBoxWidth/2f, 
 										m_THitBoxDetection.position.y + m_sDamageData.f_sDHitBoxHeight/2f ), 
@@ -2513,10 +2505,9 @@ namespace ERCharacter
 							m_bAttackEnabled = true;
 						}
 
-						Vector3 v3Temp = m_THitBoxDetection.position;
 						Collider2D[] colTargets = 
 							Physics2D.OverlapAreaAll( 
-									new Vector2( v3Temp.x - m_sDamageData.f_sDHitBoxWidth/2f,
+									new Vector2( m_THitBoxDetection.position.x - m_sDamageData.f_sDHitBoxWidth/2f,
 										m_THitBoxDetection.position.y - m_sDamageData.f_sDHitBoxHeight/2f ), 
 									new Vector2( m_THitBoxDetection.position.x + m_sDamageData.f_sDHitBoxWidth/2f, 
 										m_THitBoxDetection.position.y + m_sDamageData.f_sDHitBoxHeight/2f ), 
@@ -2581,10 +2572,9 @@ namespace ERCharacter
 							m_bAttackEnabled = true;
 						}
 
-						Vector3 v3Temp = m_THitBoxDetection.position;
 						Collider2D[] colTargets = 
 							Physics2D.OverlapAreaAll( 
-									new Vector2( v3Temp.x - m_sDamageData.f_sDHitBoxWidth/2f,
+									new Vector2( m_THitBoxDetection.position.x - m_sDamageData.f_sDHitBoxWidth/2f,
 										m_THitBoxDetection.position.y - m_sDamageData.f_sDHitBoxHeight/2f ), 
 									new Vector2( m_THitBoxDetection.position.x + m_sDamageData.f_sDHitBoxWidth/2f, 
 										m_THitBoxDetection.position.y + m_sDamageData.f_sDHitBoxHeight/2f ), 
@@ -2649,10 +2639,9 @@ namespace ERCharacter
 							m_bAttackEnabled = true;
 						}
 
-						Vector3 v3Temp = m_THitBoxDetection.position;
 						Collider2D[] colTargets = 
 							Physics2D.OverlapAreaAll( 
-									new Vector2( v3Temp.x - m_sDamageData.f_sDHitBoxWidth/2f,
+									new Vector2( m_THitBoxDetection.position.x - m_sDamageData.f_sDHitBoxWidth/2f,
 										m_THitBoxDetection.position.y - m_sDamageData.f_sDHitBoxHeight/2f ), 
 									new Vector2( m_THitBoxDetection.position.x + m_sDamageData.f_sDHitBoxWidth/2f, 
 										m_THitBoxDetection.position.y + m_sDamageData.f_sDHitBoxHeight/2f ), 
