@@ -238,7 +238,7 @@ namespace ERCharacter
 		/// </summary>
 		protected float m_fElementGauge;
 		/// <summary>
-		/// Rises with each hit taken by the move's f_sDDizzyPower. Once it passes m_iDizzyLimit the
+		/// Rises with each hit taken by the move's f_sDDizzyPower. Once it passes m_fDizzyLimit the
 		/// dizzy ailment is applied.
 		/// </summary>
 		protected float m_fDizzyValue;
@@ -382,7 +382,7 @@ namespace ERCharacter
 		/// Dizzy threshold checked in AttemptInflictInjuryToMe; dizziness applies once the value
 		/// exceeds it.
 		/// </summary>
-		protected float m_iDizzyLimit = 250f;
+		protected float m_fDizzyLimit = 250f;
 		protected float m_fDizzyRegenPerSec = 7.5f;
 		protected float m_fDizziedRegenPerSec = 50f;
 		protected float m_fDizziedRegenPerButton = 25f;
@@ -1023,7 +1023,7 @@ namespace ERCharacter
 			}
 		
 			// Right-aligned in seven characters with one decimal, so 12.5 shows as "   12.5%".
-			string pHealth = string.Format( "{0,7:f1}%", m_fHealth );
+			string szHealth = string.Format( "{0,7:f1}%", m_fHealth );
 			
 			if( m_fHealth >= c_fGUILifePercentageFullSizeCap )
 			{
@@ -1055,7 +1055,7 @@ namespace ERCharacter
 			}
 			
 			GUI.color = m_RGBGuiColor;
-			GUI.Label( new Rect( Screen.width / 6f * m_iInputID + 24, Screen.height / 32f - 8f, 64f, 64f ), pHealth, m_GSHealthFont );
+			GUI.Label( new Rect( Screen.width / 6f * m_iInputID + 24, Screen.height / 32f - 8f, 64f, 64f ), szHealth, m_GSHealthFont );
 		}		
 		
 		/// <summary>
@@ -1252,12 +1252,12 @@ namespace ERCharacter
 			Collider2D colItem = Physics2D.OverlapCircle( m_TGroundCheck.position, c_fItemGroundCheckRadius, m_LMItemMask );
 			if( colItem == null )																			{ return false; }
 			
-			ItemBase IPickupItem = colItem.gameObject.GetComponent<ItemBase>();
-			if( IPickupItem != null )
+			ItemBase ibPickupItem = colItem.gameObject.GetComponent<ItemBase>();
+			if( ibPickupItem != null )
 			{
-				if( IPickupItem.IsReadyToPickUp() == true )
+				if( ibPickupItem.IsReadyToPickUp() == true )
 				{
-					if( IPickupItem.PickUpItem( m_THeldItemPosition, m_iInputID ) == true ) { m_gOHeldItem = colItem.gameObject; }
+					if( ibPickupItem.PickUpItem( m_THeldItemPosition, m_iInputID ) == true ) { m_gOHeldItem = colItem.gameObject; }
 					return true;
 				}
 				else { return false; }
@@ -3275,7 +3275,7 @@ namespace ERCharacter
 					// A standing attack adds 25 dizzy points, so about eleven quick hits pass the
 					// limit of 250 before decay catches up.
 					m_fDizzyValue += a_DamageData.f_sDDizzyPower;
-					if( m_fDizzyValue > m_iDizzyLimit ) { AttemptApplyAilment( ProjectileBase.eAilment.eAilDizzy ); }
+					if( m_fDizzyValue > m_fDizzyLimit ) { AttemptApplyAilment( ProjectileBase.eAilment.eAilDizzy ); }
 				}
 				
 				// Also set on guarded hits, so the damage text flashes either way.
