@@ -4,7 +4,7 @@ using ERCharacter;
 
 namespace Tests
 {
-	/// <summary>The rules the jobs rest on: damage, guard, ailments, dizziness, targets and items.</summary>
+	/// <summary>The rules the features rest on: damage, guard, ailments, dizziness, targets and items.</summary>
 	public class RuleTests : MatchTest
 	{
 		[Fact]

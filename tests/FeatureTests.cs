@@ -4,8 +4,8 @@ using ERCharacter;
 
 namespace Tests
 {
-	/// <summary>One test a job, run through the start program's match.</summary>
-	public class JobTests : MatchTest
+	/// <summary>One test a feature, run through the start program's match.</summary>
+	public class FeatureTests : MatchTest
 	{
 		[Fact]
 		public void StartLoadsTheFontAndIdlesOnTheGround()
